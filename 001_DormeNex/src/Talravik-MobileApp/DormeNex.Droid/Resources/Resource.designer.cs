@@ -1,0 +1,26 @@
+#pragma warning disable 1591
+
+namespace DormeNex.Droid {
+	
+	
+	/// <summary>
+	///  
+	///         AUTO-GENERATED Resource Designer
+	///         DO NOT EDIT!!
+	///        
+	/// </summary>
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.2.0.93")]
+	public partial class Resource {
+		
+		public partial class Style {
+			
+			static Style() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Style() {
+			}
+		}
+	}
+}
+#pragma warning restore 1591

@@ -1,0 +1,47 @@
+using DormeNex.Models.Grid;
+using DormeNex.Models.Warranty;
+using DormeNex.Views.Warranty.Note;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using ZXing;
+using ZXing.Mobile;
+
+namespace DormeNex.Views.Warranty
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class WarrantySave : ContentPage
+	{
+		public WarrantySave ()
+		{
+			InitializeComponent ();
+		}
+
+		private static DataTemplate CreateNameItemTemplate ()
+		{
+			return new DataTemplate (CreateNameItemView);
+		}
+
+		private static object CreateNameItemView ()
+		{
+			var grid = new Grid ();
+			grid.ColumnDefinitions.Add (new ColumnDefinition { Width = new GridLength (100, GridUnitType.Star) });
+			grid.RowDefinitions.Add (new RowDefinition { Height = GridLength.Auto });
+			grid.RowDefinitions.Add (new RowDefinition { Height = GridLength.Auto });
+
+			var nameLabel = new Label { FontSize = 16 };
+			nameLabel.SetBinding (Label.TextProperty, "Adi");
+			Grid.SetRow (nameLabel, 0);
+			Grid.SetColumn (nameLabel, 0);
+			grid.Children.Add (nameLabel);
+
+			var separator = new BoxView ();
+			Grid.SetRow (separator, 1);
+			Grid.SetColumn (separator, 0);
+			grid.Children.Add (separator);
+
+			return grid;
+		}
+	}
+
+   
+}
