@@ -10,10 +10,6 @@ namespace DormeNex.Views.Product
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Index : ContentPage
     {
-        public Index()
-        {
-            InitializeComponent();
-        }
         class Product
         {
             public DormeNex.Model.ProductOne _product { get; set; }

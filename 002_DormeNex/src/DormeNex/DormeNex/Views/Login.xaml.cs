@@ -71,7 +71,7 @@ namespace DormeNex.Views
                             Session.RealmUserForget(email, pw);
                         }
 
-                        MasterDetailPage m = new Home();
+                        FlyoutPage m = new Home();
                         m.Detail = new NavigationPage(new Warranty.Warranty());
                         m.IsPresented = false;
                         Navigation.PushModalAsync(m);
@@ -95,7 +95,7 @@ namespace DormeNex.Views
 
         private void btn_uye_ol_Clicked(object sender, EventArgs e)
         {
-            MasterDetailPage m = new Home();
+            FlyoutPage m = new Home();
             m.Detail = new NavigationPage(new SignUp());
             m.IsPresented = false;
             Navigation.PushModalAsync(m);
@@ -103,7 +103,7 @@ namespace DormeNex.Views
 
         private void btn_uyeliksiz_islem_Clicked(object sender, EventArgs e)
         {
-            MasterDetailPage m = new Home();
+            FlyoutPage m = new Home();
             m.Detail = new NavigationPage(new WarrantySave());
             m.IsPresented = false;
             Navigation.PushModalAsync(m);

@@ -1,5 +1,4 @@
 using DormeNex.Model;
-using DormeNex.Model.Tools;
 using DormeNex.Views.Product;
 using Newtonsoft.Json;
 using System;

@@ -19,7 +19,7 @@ namespace DormeNex.Views.Menu
         public HomeFlyout()
         {
             InitializeComponent();
-
+            ListView = MenuItemsListView;
 
             if (!Tools.Network())
             {
@@ -29,7 +29,6 @@ namespace DormeNex.Views.Menu
             {
                 Categories();
                 BindingContext = new HomeFlyoutViewModel();
-                ListView = MenuItemsListView;
             }
 
         }

@@ -1,10 +1,3 @@
-using Talravik.Helper.CustomListDataModel;
-using Talravik.Helper.DataModel;
-using Talravik.Helper.DataModel.Result;
-using Talravik.REST.Product;
-using DormeNex.Core;
-using DevExpress.XamarinForms.DataGrid;
-using DevExpress.XamarinForms.DataGrid.Internal;
 using Newtonsoft.Json;
 using System;
 using Xamarin.Forms;

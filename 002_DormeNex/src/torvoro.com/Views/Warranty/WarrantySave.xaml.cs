@@ -1,9 +1,5 @@
-using DormeNex.Data.Master;
-using DormeNex.Data;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using DormeNex.Api.Models;
-using DormeNex.Api;
 using DevExpress.XamarinForms.Editors;
 
 namespace DormeNex.Views.Warranty

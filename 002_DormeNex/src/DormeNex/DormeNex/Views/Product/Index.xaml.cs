@@ -11,13 +11,10 @@ namespace DormeNex.Views.Product
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Index : ContentPage
     {
-        public Index()
-        {
-            InitializeComponent();
-        }
         public Index(int id)
         {
             InitializeComponent();
+            cll_similar_products.ItemTemplate = new DataTemplate(LoadProductTemplate);
             if (!Model.Tools.Network())
             {
                 DisplayAlert("Uyarı", "Lütfen internet bağlantınızı kontrol ediniz.", "OK");

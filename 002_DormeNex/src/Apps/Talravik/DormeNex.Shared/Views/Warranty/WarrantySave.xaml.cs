@@ -1,6 +1,3 @@
-using DormeNex.Models.Grid;
-using DormeNex.Models.Warranty;
-using DormeNex.Views.Warranty.Note;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZXing;
@@ -11,11 +8,6 @@ namespace DormeNex.Views.Warranty
     [XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class WarrantySave : ContentPage
 	{
-		public WarrantySave ()
-		{
-			InitializeComponent ();
-		}
-
 		private static DataTemplate CreateNameItemTemplate ()
 		{
 			return new DataTemplate (CreateNameItemView);

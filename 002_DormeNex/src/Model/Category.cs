@@ -1,0 +1,8 @@
+namespace DormeNex.Model
+{
+    public class Category
+    {
+        public int Id { get; set; }
+        public string KategoriAdi { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace DormeNex.Model
+{
+    public class DefaultReturn
+    {
+        public bool Result { get; set; }
+        public string Message { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace DormeNex.Model
+{
+    public class MainCategory
+    {
+        public int Id { get; set; }
+        public int KategoriId { get; set; }
+        public string Adi { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DormeNex.Model
+{
+    public class ProductAddionalFeatures
+    {
+        public string FeatureName { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DormeNex.Model
+{
+    public class ProductFeatures
+    {
+        public string FeatureName { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DormeNex.Model
+{
+    public class ProductImages
+    {
+        public string Path { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace DormeNex.Model
+{
+    public class SubCategory
+    {
+        public int Id { get; set; }
+        public int AnaKategoriId { get; set; }
+        public string Adi { get; set; }
+    }
+}

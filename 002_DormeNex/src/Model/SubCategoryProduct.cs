@@ -1,0 +1,6 @@
+namespace DormeNex.Model
+{
+    public class SubCategoryProduct : CategoryProduct
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace DormeNex.Model
+{
+    public class User
+    {
+        public int Id { get; set; }
+    }
+}

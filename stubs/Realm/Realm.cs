@@ -1,0 +1,44 @@
+// Stand-in for Realm: a store of objects kept in a file (default.realm in the app's personal folder),
+// so that they are there when the app starts again.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json;
+
+namespace Realms
+{
+    public class RealmObject
+    {
+    }
+
+    public sealed class Realm
+    {
+        static readonly JsonSerializerSettings settings = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto };
+        readonly List<RealmObject> objects;
+
+        Realm() => objects = File.Exists(FilePath)
+            ? JsonConvert.DeserializeObject<List<RealmObject>>(File.ReadAllText(FilePath), settings)
+            : new List<RealmObject>();
+
+        static string FilePath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "default.realm");
+
+        public static Realm GetInstance() => new Realm();
+
+        public IQueryable<T> All<T>() where T : RealmObject => objects.OfType<T>().ToList().AsQueryable();
+
+        public void Write(Action action)
+        {
+            action();
+            File.WriteAllText(FilePath, JsonConvert.SerializeObject(objects, settings));
+        }
+
+        public T Add<T>(T item) where T : RealmObject
+        {
+            objects.Add(item);
+            return item;
+        }
+
+        public void Remove(RealmObject item) => objects.Remove(item);
+    }
+}
