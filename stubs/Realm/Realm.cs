@@ -1,4 +1,4 @@
-// Stand-in for Realm: a store of objects kept in a file (default.realm in the app's personal folder),
+// Stand-in for Realm: a store of objects kept in a file (default.realm in the local application data folder),
 // so that they are there when the app starts again.
 using System;
 using System.Collections.Generic;
@@ -21,7 +21,7 @@ namespace Realms
             ? JsonConvert.DeserializeObject<List<RealmObject>>(File.ReadAllText(FilePath), settings)
             : new List<RealmObject>();
 
-        static string FilePath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "default.realm");
+        static string FilePath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "default.realm");
 
         public static Realm GetInstance() => new Realm();
 
