@@ -93,11 +93,7 @@ namespace DevExpress.XamarinForms.Editors
             }
         }
 
-        public object SelectedItem
-        {
-            get => selectedIndex >= 0 && selectedIndex < items.Count ? items[selectedIndex] : null;
-            set => SelectedIndex = items.IndexOf(value);
-        }
+        public object SelectedItem => selectedIndex >= 0 && selectedIndex < items.Count ? items[selectedIndex] : null;
 
         public object SelectedValue => Member(SelectedItem, ValueMember);
 

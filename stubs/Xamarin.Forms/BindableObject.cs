@@ -65,8 +65,6 @@ namespace Xamarin.Forms
 
     public sealed class Binding : BindingBase
     {
-        public Binding() { }
-
         public Binding(string path) => Path = path;
 
         public string Path { get; set; }

@@ -30,7 +30,6 @@ namespace Xamarin.Forms
         Task PushAsync(Page page);
         Task<Page> PopAsync();
         Task PushModalAsync(Page page);
-        Task<Page> PopModalAsync();
     }
 
     sealed class NavigationProxy : INavigation
@@ -59,14 +58,6 @@ namespace Xamarin.Forms
             Application.Current.ModalStack.Add(page);
             page.Parent = Application.Current;
             return Task.CompletedTask;
-        }
-
-        public Task<Page> PopModalAsync()
-        {
-            var modals = Application.Current.ModalStack;
-            var page = modals.Last();
-            modals.Remove(page);
-            return Task.FromResult(page);
         }
     }
 
@@ -123,8 +114,6 @@ namespace Xamarin.Forms
             Orphan(page);
             return Task.FromResult(page);
         }
-
-        public static View GetTitleView(BindableObject bindable) => bindable.GetAttached<View>("TitleView");
 
         public static void SetTitleView(BindableObject bindable, View value) => bindable.Attached["TitleView"] = value;
     }

@@ -112,7 +112,6 @@ namespace Xamarin.Forms
         public static readonly LayoutOptions Start = new LayoutOptions(LayoutAlignment.Start, false);
         public static readonly LayoutOptions Center = new LayoutOptions(LayoutAlignment.Center, false);
         public static readonly LayoutOptions End = new LayoutOptions(LayoutAlignment.End, false);
-        public static readonly LayoutOptions Fill = new LayoutOptions(LayoutAlignment.Fill, false);
         public static readonly LayoutOptions FillAndExpand = new LayoutOptions(LayoutAlignment.Fill, true);
 
         public LayoutOptions(LayoutAlignment alignment, bool expands)
@@ -142,7 +141,6 @@ namespace Xamarin.Forms
 
     public class Keyboard
     {
-        public static Keyboard Default { get; } = new Keyboard();
         public static Keyboard Numeric { get; } = new Keyboard();
     }
 

@@ -67,9 +67,7 @@ namespace Xamarin.Forms
         public double RowSpacing { get; set; }
         public double ColumnSpacing { get; set; }
 
-        public static int GetRow(BindableObject bindable) => bindable.GetAttached<int>("Grid.Row");
         public static void SetRow(BindableObject bindable, int value) => bindable.Attached["Grid.Row"] = value;
-        public static int GetColumn(BindableObject bindable) => bindable.GetAttached<int>("Grid.Column");
         public static void SetColumn(BindableObject bindable, int value) => bindable.Attached["Grid.Column"] = value;
         public static void SetColumnSpan(BindableObject bindable, int value) => bindable.Attached["Grid.ColumnSpan"] = value;
     }

@@ -20,11 +20,13 @@ namespace DormeNex.Tests
         static readonly string data = Directory.CreateTempSubdirectory("dormenex").FullName;
         WebApplication api;
 
+        // The Realm stand-in keeps its file in a folder of the tests' own.
+        static AppRun() => Environment.SetEnvironmentVariable("XDG_DATA_HOME", data);
+
         public AppRun(bool api = true, bool forget = true)
         {
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", data);
             if (forget)
-                File.Delete(Path.Combine(data, "default.realm"));
+                ForgetRealm();
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             var url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
@@ -38,6 +40,8 @@ namespace DormeNex.Tests
         }
 
         public Phone Phone { get; }
+
+        public static void ForgetRealm() => File.Delete(Path.Combine(data, "default.realm"));
 
         public string Screen => Phone.Screen();
 

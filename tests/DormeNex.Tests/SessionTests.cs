@@ -27,9 +27,7 @@ namespace DormeNex.Tests
         [Fact]
         public void Credentials_are_remembered_then_forgotten_also_for_a_new_realm_instance()
         {
-            using (new AppRun(api: false))
-            {
-            }
+            AppRun.ForgetRealm();
             Session.RealmUser("a@b.com", "1");
             Session.RealmUser("c@d.com", "2");
             var kept = Realm.GetInstance().All<RealmUser>().Single();
