@@ -24,7 +24,7 @@ namespace DormeNex.Tests
         }
 
         [Fact]
-        public void Each_level_opens_the_next_one_or_its_products_and_the_header_row_the_products_of_the_level_above()
+        public void Each_level_opens_the_next_one_or_its_products_the_header_row_those_of_the_level_above_and_each_list_its_products()
         {
             using var app = new AppRun();
             void Shows(string page, string title, int products)
@@ -32,6 +32,8 @@ namespace DormeNex.Tests
                 Assert.Contains("== " + page, app.Screen);
                 Assert.Contains(title + "  #lbl_categoryName", app.Screen);
                 Assert.Contains($"cll_products: {products} items", app.Screen);
+                app.Do("item cll_products 0");
+                Assert.Contains("== Index", app.Screen);
             }
             app.Do("select MenuItemsListView 2", "select lst_categories 1");
             Shows("CategoryProducts", "Yedek Parça", 3);
