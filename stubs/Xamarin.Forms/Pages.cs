@@ -92,8 +92,6 @@ namespace Xamarin.Forms
     {
         internal readonly List<Page> Stack = new List<Page>();
 
-        public NavigationPage() { }
-
         public NavigationPage(Page root) => PushAsync(root);
 
         public Page CurrentPage => Stack.LastOrDefault();

@@ -17,11 +17,7 @@ namespace Xamarin.Forms
         public double HeightRequest { get; set; } = -1;
         public IList<string> StyleClass { get; set; }
 
-        public ResourceDictionary Resources
-        {
-            get => resources ?? (resources = new ResourceDictionary());
-            set => resources = value;
-        }
+        public ResourceDictionary Resources => resources ?? (resources = new ResourceDictionary());
 
         public Style Style
         {
