@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
 using DormeNex.Api;
 using DormeNex.Model;
 using Microsoft.AspNetCore.Builder;
@@ -59,6 +61,28 @@ namespace DormeNex.Tests
         {
             api.StopAsync().GetAwaiter().GetResult();
             api = null;
+        }
+
+        // The API stops and its address takes the next request, answering nothing until the main thread has run the
+        // work queued meanwhile (or 2 s have passed); gives how many alerts the app had shown when that work ran.
+        public Func<int> HoldApi()
+        {
+            var port = new Uri(Session.GetApiUrl()).Port;
+            StopApi();
+            var listener = new TcpListener(IPAddress.Loopback, port);
+            listener.Start();
+            var alerts = -1;
+            var ran = new ManualResetEventSlim();
+            Task.Run(() =>
+            {
+                using (listener.AcceptTcpClient())
+                {
+                    Device.BeginInvokeOnMainThread(() => { alerts = Phone.Alerts.Count; ran.Set(); });
+                    ran.Wait(TimeSpan.FromSeconds(2));
+                }
+                listener.Stop();
+            });
+            return () => alerts;
         }
 
         public void Dispose() => api?.StopAsync().GetAwaiter().GetResult();

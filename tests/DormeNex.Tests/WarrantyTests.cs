@@ -44,6 +44,10 @@ namespace DormeNex.Tests
             Assert.Contains("Mağaza Adı*: Merkez Bayi  #txt_magaza_adi", app.Screen);
             app.Do("tap btn_kaydet");
             Assert.Equal("Bir Hata Oluştu. Bu seri numarası zaten kayıtlı.", app.Alerts[1]);
+            var alertsWhileSaving = app.HoldApi();
+            app.Do("tap btn_kaydet");
+            Assert.Equal(2, alertsWhileSaving());
+            Assert.Equal("Api Doğrulanamadı!", app.Alerts[2]);
         }
 
         [Fact]
@@ -60,6 +64,13 @@ namespace DormeNex.Tests
             Assert.Equal(new[] { "Garanti Kaydı Başarılı." }, app.Alerts);
             Assert.Equal("", app.Find<TextEdit>("txt_seri_no").Text);
             Assert.Contains("[x] Bireysel", app.Screen);
+            app.Do("check chk_kurumsal", "type txt_k_unvan Dorse A.Ş.", "type txt_k_email info@dorse.com", "type txt_k_vergidairesi Kadıköy",
+                "type txt_k_vergino 1234567890", "type txt_k_telefon 2161112233");
+            FillProduct(app, "k_", "SN-5");
+            var alertsWhileSaving = app.HoldApi();
+            app.Do("tap btn_k_kaydet");
+            Assert.Equal(1, alertsWhileSaving());
+            Assert.Equal("Api Doğrulanamadı!", app.Alerts[1]);
         }
 
         [Fact]
@@ -76,6 +87,10 @@ namespace DormeNex.Tests
             FillProduct(app, "", "SN-4");
             app.Do("tap btn_kaydet");
             Assert.Equal("Bir Hata Oluştu. Kullanıcı bulunamadı.", app.Alerts[1]);
+            var alertsWhileSaving = app.HoldApi();
+            app.Do("tap btn_kaydet");
+            Assert.Equal(2, alertsWhileSaving());
+            Assert.Equal("Api Doğrulanamadı!", app.Alerts[2]);
         }
 
         [Fact]

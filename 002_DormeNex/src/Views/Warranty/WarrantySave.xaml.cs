@@ -198,7 +198,7 @@ namespace DormeNex.Views.Warranty
             cmb_ilceler.ItemsSource = regions.Districts.Where(x => x.IL_Id == Id).ToList();
         }
 
-        private void btn_kaydet_Clicked(object sender, EventArgs e)
+        private async void btn_kaydet_Clicked(object sender, EventArgs e)
         {
             txt_adi.HasError = false;
             txt_soyadi.HasError = false;
@@ -335,10 +335,10 @@ namespace DormeNex.Views.Warranty
             _httpClient.Timeout = new TimeSpan(0, 0, 5);
             try
             {
-                HttpResponseMessage _get_client_response = _httpClient.GetAsync(Session.GetApiUrl() +  "Warranty/SaveClient?a=" + Uri.EscapeDataString(JsonConvert.SerializeObject(warrantyClient))).GetAwaiter().GetResult();
+                HttpResponseMessage _get_client_response = await _httpClient.GetAsync(Session.GetApiUrl() +  "Warranty/SaveClient?a=" + Uri.EscapeDataString(JsonConvert.SerializeObject(warrantyClient)));
                 if (_get_client_response.StatusCode == HttpStatusCode.OK)
                 {
-                    string data = _get_client_response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
+                    string data = await _get_client_response.Content.ReadAsStringAsync();
                     DefaultReturn Veriler = JsonConvert.DeserializeObject<DefaultReturn>(data);
                     if (Veriler.Result)
                     {

@@ -117,7 +117,7 @@ namespace DormeNex.Views.Warranty
             int Id = Convert.ToInt32(cmb_iller.SelectedValue);
             cmb_ilceler.ItemsSource = regions.Districts.Where(x => x.IL_Id == Id).ToList();
         }
-        private void btn_kaydet_Clicked(object sender, EventArgs e)
+        private async void btn_kaydet_Clicked(object sender, EventArgs e)
         {
             txt_seri_no.HasError = false;
             cmb_alim_tipi.HasError = false;
@@ -225,10 +225,10 @@ namespace DormeNex.Views.Warranty
             httpClient.Timeout = new TimeSpan(0, 0, 5);
             try
             {
-                var httpResponse = httpClient.GetAsync(Session.GetApiUrl() + "Warranty/Save?a=" + Uri.EscapeDataString(JsonConvert.SerializeObject(warrantyModal))).GetAwaiter().GetResult();
+                var httpResponse = await httpClient.GetAsync(Session.GetApiUrl() + "Warranty/Save?a=" + Uri.EscapeDataString(JsonConvert.SerializeObject(warrantyModal)));
                 if (httpResponse.StatusCode == HttpStatusCode.OK)
                 {
-                    DefaultReturn response = JsonConvert.DeserializeObject<DefaultReturn>(httpResponse.Content.ReadAsStringAsync().GetAwaiter().GetResult());
+                    DefaultReturn response = JsonConvert.DeserializeObject<DefaultReturn>(await httpResponse.Content.ReadAsStringAsync());
                     if (response.Result == true)
                     {
                         Refresh();

@@ -13,7 +13,7 @@ namespace DormeNex.Views.Warranty
     public partial class WarrantySave : ContentPage
     {
 
-        private void btn_k_kaydet_Clicked(object sender, EventArgs e)
+        private async void btn_k_kaydet_Clicked(object sender, EventArgs e)
         {
             txt_k_unvan.HasError=false;
             txt_k_email.HasError = false;
@@ -185,10 +185,10 @@ namespace DormeNex.Views.Warranty
             httpClient.Timeout = new TimeSpan(0, 0, 5);
             try
             {
-                var response = httpClient.GetAsync(Session.GetApiUrl() + "Warranty/SaveCorporate?a=" + Uri.EscapeDataString(Newtonsoft.Json.JsonConvert.SerializeObject(wrModel))).GetAwaiter().GetResult();
+                var response = await httpClient.GetAsync(Session.GetApiUrl() + "Warranty/SaveCorporate?a=" + Uri.EscapeDataString(Newtonsoft.Json.JsonConvert.SerializeObject(wrModel)));
                 if (response.StatusCode == System.Net.HttpStatusCode.OK)
                 {
-                    DefaultReturn rt = JsonConvert.DeserializeObject<DefaultReturn>(response.Content.ReadAsStringAsync().GetAwaiter().GetResult());
+                    DefaultReturn rt = JsonConvert.DeserializeObject<DefaultReturn>(await response.Content.ReadAsStringAsync());
                     if (rt.Result)
                     {
                         Refresh();
