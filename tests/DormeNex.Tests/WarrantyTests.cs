@@ -56,16 +56,17 @@ namespace DormeNex.Tests
             using var app = new AppRun();
             app.Do("tap btn_garanti_kayit", "tap Üye Olmadan Devam Et", "check chk_kurumsal", "tap btn_k_kaydet");
             Assert.True(app.Find<TextEdit>("txt_k_unvan").HasError);
-            app.Do("type txt_k_unvan Dorse A.Ş.", "type txt_k_email info@dorse.com", "type txt_k_vergidairesi Kadıköy", "type txt_k_vergino 1234567890",
-                "type txt_k_telefon 2161112233");
+            var company = new[] { "type txt_k_unvan Dorse A.Ş.", "type txt_k_email info@dorse.com", "type txt_k_vergidairesi Kadıköy", "type txt_k_vergino 1234567890",
+                "type txt_k_telefon 2161112233" };
+            app.Do(company);
             FillProduct(app, "k_", "SN-2");
             Assert.DoesNotContain("#txt_k_plaka", app.Screen);
             app.Do("tap btn_k_kaydet");
             Assert.Equal(new[] { "Garanti Kaydı Başarılı." }, app.Alerts);
             Assert.Equal("", app.Find<TextEdit>("txt_seri_no").Text);
             Assert.Contains("[x] Bireysel", app.Screen);
-            app.Do("check chk_kurumsal", "type txt_k_unvan Dorse A.Ş.", "type txt_k_email info@dorse.com", "type txt_k_vergidairesi Kadıköy",
-                "type txt_k_vergino 1234567890", "type txt_k_telefon 2161112233");
+            app.Do("check chk_kurumsal");
+            app.Do(company);
             FillProduct(app, "k_", "SN-5");
             var alertsWhileSaving = app.HoldApi();
             app.Do("tap btn_k_kaydet");
