@@ -6,7 +6,6 @@ using ZXing.Net.Mobile.Forms;
 
 namespace DormeNex.Views.Product
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Index : ContentPage
     {        
 

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace DormeNex.Views.Product
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Index : ContentPage
     {
         class Product

@@ -5,7 +5,6 @@ using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 
 namespace DormeNex.Views.Product {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class Index {
 
 		private object LoadProductTemplate() {

@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace DormeNex.Views.Warranty
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     
     public partial class WarrantySave : ContentPage
     {

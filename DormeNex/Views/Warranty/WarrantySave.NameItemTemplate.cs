@@ -5,7 +5,6 @@ using ZXing.Mobile;
 
 namespace DormeNex.Views.Warranty
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class WarrantySave : ContentPage
 	{
 		private static DataTemplate CreateNameItemTemplate ()
