@@ -283,7 +283,7 @@ namespace DormeNex.Views
                     if (Obj != null)
                     {
                         Session.SetUser(Obj);
-                        global::DormeNex.Views.Menu.Home m = new global::DormeNex.Views.Menu.Home();
+                        Home m = new Home();
                         m.Detail = new NavigationPage(new Warranty.Warranty());
                         m.IsPresented = false;
                         Navigation.PushModalAsync(m);

@@ -29,10 +29,10 @@ namespace DormeNex.Views.Category
             Model.SubCategory model = e.SelectedItem as Model.SubCategory;
             if (model != null)
             {
-                var MasterPage = new Menu.Home();
-                MasterPage.Detail = new NavigationPage(new Product.SubCategoryProducts(model.Id, model.Adi));
-                MasterPage.IsPresented = false;
-                Navigation.PushModalAsync(MasterPage);
+                var home = new Menu.Home();
+                home.Detail = new NavigationPage(new Product.SubCategoryProducts(model.Id, model.Adi));
+                home.IsPresented = false;
+                Navigation.PushModalAsync(home);
             }
             lst_subcategories.SelectedItem = -1;
         }
@@ -42,10 +42,10 @@ namespace DormeNex.Views.Category
             Model.FourCategory model = e.SelectedItem as Model.FourCategory;
             if (model != null)
             {
-                var MasterPage = new Menu.Home();
-                MasterPage.Detail = new NavigationPage(new Product.FourCategoryProducts(model.Id, model.Adi));
-                MasterPage.IsPresented = false;
-                Navigation.PushModalAsync(MasterPage);
+                var home = new Menu.Home();
+                home.Detail = new NavigationPage(new Product.FourCategoryProducts(model.Id, model.Adi));
+                home.IsPresented = false;
+                Navigation.PushModalAsync(home);
             }
             lst_fourcategories.SelectedItem = -1;
         }

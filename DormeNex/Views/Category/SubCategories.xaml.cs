@@ -30,12 +30,12 @@ namespace DormeNex.Views.Category
         }
         private void lst_maincategories_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            var detailpage = e.SelectedItem as MainCategory;
+            var mainCategory = e.SelectedItem as MainCategory;
 
-            if (detailpage != null)
+            if (mainCategory != null)
             {
                 Home home = new Home();
-                home.Detail = new NavigationPage(new MainCategoryProducts(detailpage.Id, detailpage.Adi));
+                home.Detail = new NavigationPage(new MainCategoryProducts(mainCategory.Id, mainCategory.Adi));
                 home.IsPresented = false;
 
                 Navigation.PushModalAsync(home);
@@ -46,18 +46,18 @@ namespace DormeNex.Views.Category
 
         private void lst_subcategories_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            var detailpage = e.SelectedItem as SubCategory;
+            var subCategory = e.SelectedItem as SubCategory;
 
-            if (detailpage != null)
+            if (subCategory != null)
             {
                 Home home = new Home();
 
-                if (Session.FourCategories().Where(x => x.AltKategoriId == detailpage.Id).Count() > 0) {
-                    home.Detail = new NavigationPage(new FourCategories(detailpage.Id));
+                if (Session.FourCategories().Where(x => x.AltKategoriId == subCategory.Id).Count() > 0) {
+                    home.Detail = new NavigationPage(new FourCategories(subCategory.Id));
                 }
                 else
                 {
-                    home.Detail = new NavigationPage(new SubCategoryProducts(detailpage.Id, detailpage.Adi));
+                    home.Detail = new NavigationPage(new SubCategoryProducts(subCategory.Id, subCategory.Adi));
                 }
                 home.IsPresented = false;
                 Navigation.PushModalAsync(home);

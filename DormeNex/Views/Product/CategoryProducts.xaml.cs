@@ -35,7 +35,7 @@ namespace DormeNex.Views.Product
                 {
                     var result = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
                     var jsonResult = Newtonsoft.Json.JsonConvert.DeserializeObject<CategoryProduct>(result);
-                    var list = jsonResult.Products.Select(x => { x.Gorsel = Session.GetSiteUrl() + x.Gorsel; return x; }).ToList();
+                    jsonResult.Products.Select(x => { x.Gorsel = Session.GetSiteUrl() + x.Gorsel; return x; }).ToList();
                     cll_products.ItemsSource = jsonResult.Products;
                 }
                 else

@@ -36,7 +36,7 @@ namespace DormeNex.Views.Product
                 gridDesign.RowDefinitions.Add(rowDef1);
                 gridDesign.RowDefinitions.Add(rowDef2);
 
-                Label sku = new Label
+                Label feature = new Label
                 {
                     Padding = new Thickness(5, 10),
                     VerticalOptions = LayoutOptions.FillAndExpand,
@@ -44,14 +44,14 @@ namespace DormeNex.Views.Product
                     FontSize = 12
                 };
                 {
-                    Grid.SetRow(sku, 0);
-                    Grid.SetColumn(sku, 0);
+                    Grid.SetRow(feature, 0);
+                    Grid.SetColumn(feature, 0);
                     Binding bnd = new Binding("Ozellik");
-                    sku.SetBinding(Label.TextProperty, bnd);
-                    gridDesign.Children.Add(sku);
+                    feature.SetBinding(Label.TextProperty, bnd);
+                    gridDesign.Children.Add(feature);
                 }
 
-                Label productName = new Label
+                Label talravikCode = new Label
                 {
                     Padding = new Thickness(5, 10),
                     VerticalOptions = LayoutOptions.FillAndExpand,
@@ -59,14 +59,14 @@ namespace DormeNex.Views.Product
                     FontSize = 12
                 };
                 {
-                    Grid.SetRow(productName, 0);
-                    Grid.SetColumn(productName, 1);
+                    Grid.SetRow(talravikCode, 0);
+                    Grid.SetColumn(talravikCode, 1);
                     Binding bnd = new Binding("TalravikKod");
-                    productName.SetBinding(Label.TextProperty, bnd);
-                    gridDesign.Children.Add(productName);
+                    talravikCode.SetBinding(Label.TextProperty, bnd);
+                    gridDesign.Children.Add(talravikCode);
                 }
 
-                Label lblTotalAmount = new Label
+                Label universalCode = new Label
                 {
                     VerticalOptions = LayoutOptions.FillAndExpand,
                     VerticalTextAlignment = TextAlignment.Center,
@@ -74,11 +74,11 @@ namespace DormeNex.Views.Product
                     FontSize = 12
                 };
                 {
-                    Grid.SetRow(lblTotalAmount, 0);
-                    Grid.SetColumn(lblTotalAmount, 2);
+                    Grid.SetRow(universalCode, 0);
+                    Grid.SetColumn(universalCode, 2);
                     Binding bnd = new Binding("UniversalKod");
-                    lblTotalAmount.SetBinding(Label.TextProperty, bnd);
-                    gridDesign.Children.Add(lblTotalAmount);
+                    universalCode.SetBinding(Label.TextProperty, bnd);
+                    gridDesign.Children.Add(universalCode);
                 }
 
                 BoxView boxView = new BoxView

@@ -97,12 +97,12 @@ namespace DormeNex.Views.Product
 
         private void frm_product_Cliked(object sender, EventArgs e)
         {
-            var zals = (TappedEventArgs)e;
-            var item = (int)zals.Parameter;
-            Menu.Home pr = new Menu.Home();
-            pr.Detail = new NavigationPage(new DormeNex.Views.Product.Index(item));
-            pr.IsPresented = false;
-            Navigation.PushModalAsync(pr);
+            var tappedEventArgs = (TappedEventArgs)e;
+            var item = (int)tappedEventArgs.Parameter;
+            Menu.Home home = new Menu.Home();
+            home.Detail = new NavigationPage(new DormeNex.Views.Product.Index(item));
+            home.IsPresented = false;
+            Navigation.PushModalAsync(home);
         }
     }
 }

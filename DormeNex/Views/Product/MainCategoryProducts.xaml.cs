@@ -46,9 +46,9 @@ namespace DormeNex.Views.Product
                     Stream dataStream = response.Content.ReadAsStreamAsync().Result;
 
                     StreamReader reader = new StreamReader(dataStream, Encoding.UTF8);
-                    string stream = reader.ReadToEnd();
-                    MainCategoryProduct rootValues = JsonConvert.DeserializeObject<MainCategoryProduct>(stream);
-                    var products = rootValues.Products.Select(x => { x.Gorsel = Session.GetSiteUrl() + x.Gorsel; return x; }).ToList();
+                    string content = reader.ReadToEnd();
+                    MainCategoryProduct rootValues = JsonConvert.DeserializeObject<MainCategoryProduct>(content);
+                    rootValues.Products.Select(x => { x.Gorsel = Session.GetSiteUrl() + x.Gorsel; return x; }).ToList();
                     cll_products.ItemsSource = rootValues.Products;
                 }
                 else
@@ -64,9 +64,9 @@ namespace DormeNex.Views.Product
 
         private void frm_product_Cliked(object sender, EventArgs e)
         {
-            var id = (TappedEventArgs)e;
+            var args = (TappedEventArgs)e;
             var page = new Menu.Home();
-            page.Detail = new NavigationPage(new Index((int)id.Parameter));
+            page.Detail = new NavigationPage(new Index((int)args.Parameter));
             page.IsPresented = false;
 
             Navigation.PushModalAsync(page);

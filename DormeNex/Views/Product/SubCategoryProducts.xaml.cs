@@ -34,10 +34,10 @@ namespace DormeNex.Views.Product
             try
             {
                 string url = Session.GetApiUrl()+"Product/SubCategory?a=" + id ;
-                HttpResponseMessage t = client.GetAsync(url).GetAwaiter().GetResult();
-                if (t.StatusCode == HttpStatusCode.OK)
+                HttpResponseMessage response = client.GetAsync(url).GetAwaiter().GetResult();
+                if (response.StatusCode == HttpStatusCode.OK)
                 {
-                    string content = t.Content.ReadAsStringAsync().GetAwaiter().GetResult();
+                    string content = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
 
                     SubCategoryProduct Product = Newtonsoft.Json.JsonConvert.DeserializeObject<SubCategoryProduct>(content);
                     Product.Products.Select(x =>
