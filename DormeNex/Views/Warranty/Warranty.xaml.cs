@@ -130,7 +130,7 @@ namespace DormeNex.Views.Warranty
             cmb_kullanim_alani.HasError = false;
             txt_plaka.HasError = false;
 
-            MWarranty warrantyModal = new MWarranty();
+            MWarranty warrantyModel = new MWarranty();
             string seriNo = txt_seri_no.Text;
             if (string.IsNullOrEmpty(seriNo))
             {
@@ -145,9 +145,9 @@ namespace DormeNex.Views.Warranty
                 cmb_alim_tipi.HasError = true;
                 return;
             }
-            Model.Static alimTipi1 = cmb_alim_tipi.SelectedItem as Model.Static;
-            alimTipi = alimTipi1.Adi;
-            if (alimTipi1.Id == 0)
+            Model.Static secilenAlimTipi = cmb_alim_tipi.SelectedItem as Model.Static;
+            alimTipi = secilenAlimTipi.Adi;
+            if (secilenAlimTipi.Id == 0)
             {
                 if (cmb_platformlar.SelectedValue == null)
                 {
@@ -200,9 +200,9 @@ namespace DormeNex.Views.Warranty
                 cmb_kullanim_alani.HasError = true;
                 return;
             }
-            Model.Static kullanimAlani1 = cmb_kullanim_alani.SelectedItem as Model.Static;
-            kullanimAlani = kullanimAlani1.Adi;
-            if (kullanimAlani1.Id != 2)
+            Model.Static secilenKullanimAlani = cmb_kullanim_alani.SelectedItem as Model.Static;
+            kullanimAlani = secilenKullanimAlani.Adi;
+            if (secilenKullanimAlani.Id != 2)
             {
                 plaka = txt_plaka.Text;
                 if (string.IsNullOrEmpty(plaka))
@@ -211,21 +211,21 @@ namespace DormeNex.Views.Warranty
                     return;
                 }
             }
-            warrantyModal.UserId = Session.GetUser().Id;
-            warrantyModal.SeriNo = seriNo;
-            warrantyModal.AlimTipi = alimTipi;
-            warrantyModal.AlimYeri = alimYeri;
-            warrantyModal.Adres = adres;
-            warrantyModal.UlkeId = ulke;
-            warrantyModal.ilid = il;
-            warrantyModal.IlceId = ilce;
-            warrantyModal.KullanimAlani = kullanimAlani;
-            warrantyModal.Plaka = plaka;
+            warrantyModel.UserId = Session.GetUser().Id;
+            warrantyModel.SeriNo = seriNo;
+            warrantyModel.AlimTipi = alimTipi;
+            warrantyModel.AlimYeri = alimYeri;
+            warrantyModel.Adres = adres;
+            warrantyModel.UlkeId = ulke;
+            warrantyModel.ilid = il;
+            warrantyModel.IlceId = ilce;
+            warrantyModel.KullanimAlani = kullanimAlani;
+            warrantyModel.Plaka = plaka;
             HttpClient httpClient = new HttpClient();
             httpClient.Timeout = new TimeSpan(0, 0, 5);
             try
             {
-                var httpResponse = await httpClient.GetAsync(Session.GetApiUrl() + "Warranty/Save?a=" + Uri.EscapeDataString(JsonConvert.SerializeObject(warrantyModal)));
+                var httpResponse = await httpClient.GetAsync(Session.GetApiUrl() + "Warranty/Save?a=" + Uri.EscapeDataString(JsonConvert.SerializeObject(warrantyModel)));
                 if (httpResponse.StatusCode == HttpStatusCode.OK)
                 {
                     DefaultReturn response = JsonConvert.DeserializeObject<DefaultReturn>(await httpResponse.Content.ReadAsStringAsync());

@@ -4,7 +4,7 @@ namespace DormeNex.Views.Warranty
 {
     public partial class WarrantySave : ContentPage
     {
-        private sealed partial class ae
+        private sealed partial class AdiItemTemplate
         {
             internal object LoadDataTemplate()
             {
@@ -26,11 +26,11 @@ namespace DormeNex.Views.Warranty
                 return root;
             }
         }
-        private sealed class af
+        private sealed class SoyadiItemTemplate
         {
             internal object[] parentValues;
             internal WarrantySave root;
-            public af()
+            public SoyadiItemTemplate()
             {
             }
             internal object LoadDataTemplate()
@@ -53,11 +53,11 @@ namespace DormeNex.Views.Warranty
                 return root;
             }
         }
-        private sealed class ag
+        private sealed class TCKimlikNoItemTemplate
         {
             internal object[] parentValues;
             internal WarrantySave root;
-            public ag()
+            public TCKimlikNoItemTemplate()
             {
             }
             internal object LoadDataTemplate()

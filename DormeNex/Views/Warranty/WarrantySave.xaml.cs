@@ -252,9 +252,9 @@ namespace DormeNex.Views.Warranty
                 cmb_alim_tipi.HasError = true;
                 return;
             }
-            Static IsAlimTipi = cmb_alim_tipi.SelectedItem as Static;
-            AlimTipi = IsAlimTipi.Adi;
-            if (IsAlimTipi.Id == 0)
+            Static SecilenAlimTipi = cmb_alim_tipi.SelectedItem as Static;
+            AlimTipi = SecilenAlimTipi.Adi;
+            if (SecilenAlimTipi.Id == 0)
             {
                 if (cmb_platformlar.SelectedValue == null)
                 {
@@ -305,9 +305,9 @@ namespace DormeNex.Views.Warranty
                 cmb_kullanim_alani.HasError = true;
                 return;
             }
-            Static KullanimId = cmb_kullanim_alani.SelectedItem as Static;
-             KullanimAlani = KullanimId.Adi;
-            if (KullanimId.Id != 2)
+            Static SecilenKullanimAlani = cmb_kullanim_alani.SelectedItem as Static;
+             KullanimAlani = SecilenKullanimAlani.Adi;
+            if (SecilenKullanimAlani.Id != 2)
             {
                 Plaka = txt_plaka.Text;
                 if (string.IsNullOrEmpty(Plaka))
