@@ -53,7 +53,7 @@ namespace DormeNex.Model
 
         public static void RealmUser(string username, string password)
         {
-            var realm = Realm.GetInstance();
+            using var realm = Realm.GetInstance();
             realm.Write(() =>
             {
                 foreach (var old in realm.All<Model.RealmUser>().ToList())
@@ -64,7 +64,7 @@ namespace DormeNex.Model
 
         public static void RealmUserForget(string username, string password)
         {
-            var realm = Realm.GetInstance();
+            using var realm = Realm.GetInstance();
             realm.Write(() =>
             {
                 foreach (var old in realm.All<Model.RealmUser>().Where(x => x.Username == username).ToList())

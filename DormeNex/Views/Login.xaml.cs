@@ -18,7 +18,8 @@ namespace DormeNex.Views
         {
             InitializeComponent();
 
-            var benHatirla = Realm.GetInstance().All<RealmUser>().FirstOrDefault();
+            using var realm = Realm.GetInstance();
+            var benHatirla = realm.All<RealmUser>().FirstOrDefault();
 
             if (benHatirla != null)
             {
@@ -47,12 +48,12 @@ namespace DormeNex.Views
                 return;
             }
 
-            HttpClient httpClient = new HttpClient();
+            using HttpClient httpClient = new HttpClient();
             httpClient.Timeout = new TimeSpan(0, 0, 5);
             try
             {
                 var url = Session.GetApiUrl() + "Login/Login?a=" + Uri.EscapeDataString(email) + "&b=" + Uri.EscapeDataString(pw);
-                var result = httpClient.GetAsync(url).GetAwaiter().GetResult();
+                using var result = httpClient.GetAsync(url).GetAwaiter().GetResult();
 
                 if (result.StatusCode == System.Net.HttpStatusCode.OK)
                 {

@@ -143,11 +143,11 @@ namespace DormeNex.Views
             model.Tel = Tel;
             model.Tel2 = txt_telefon_2.Text;
             model.Password = Password;
-            HttpClient http = new HttpClient();
+            using HttpClient http = new HttpClient();
             http.Timeout = new TimeSpan(0, 0, 5);
             try
             {
-                var Api = http.GetAsync(Session.GetApiUrl() + "Login/CustomerClientSave" + "?a=" + Uri.EscapeDataString(JsonConvert.SerializeObject(model))).Result;
+                using var Api = http.GetAsync(Session.GetApiUrl() + "Login/CustomerClientSave" + "?a=" + Uri.EscapeDataString(JsonConvert.SerializeObject(model))).Result;
                 if (Api.StatusCode == System.Net.HttpStatusCode.OK)
                 {
                     DefaultReturn Obj = JsonConvert.DeserializeObject<DefaultReturn>(Api.Content.ReadAsStringAsync().Result);
@@ -241,11 +241,11 @@ namespace DormeNex.Views
             model.Tel = Tel;
             model.Tel2 = txt_k_telefon_2.Text;
             model.Password = Password;
-            HttpClient http = new HttpClient();
+            using HttpClient http = new HttpClient();
             http.Timeout = new TimeSpan(0, 0, 5);
             try
             {
-                var Api = http.GetAsync(Session.GetApiUrl() + "Login/CustomerCorporateSave" + "?a=" + Uri.EscapeDataString(JsonConvert.SerializeObject(model))).Result;
+                using var Api = http.GetAsync(Session.GetApiUrl() + "Login/CustomerCorporateSave" + "?a=" + Uri.EscapeDataString(JsonConvert.SerializeObject(model))).Result;
                 if (Api.StatusCode == System.Net.HttpStatusCode.OK)
                 {
                     DefaultReturn Obj = JsonConvert.DeserializeObject<DefaultReturn>(Api.Content.ReadAsStringAsync().Result);
@@ -272,11 +272,11 @@ namespace DormeNex.Views
 
         private void Login(string email, string password)
         {
-            HttpClient http = new HttpClient();
+            using HttpClient http = new HttpClient();
             http.Timeout = new TimeSpan(0, 0, 5);
             try
             {
-                var Api = http.GetAsync(Session.GetApiUrl() + "Login/Login" + "?a=" + Uri.EscapeDataString(email) + "&b=" + Uri.EscapeDataString(password)).Result;
+                using var Api = http.GetAsync(Session.GetApiUrl() + "Login/Login" + "?a=" + Uri.EscapeDataString(email) + "&b=" + Uri.EscapeDataString(password)).Result;
                 if (Api.StatusCode == System.Net.HttpStatusCode.OK)
                 {
                     User Obj = JsonConvert.DeserializeObject<User>(Api.Content.ReadAsStringAsync().Result);

@@ -12,7 +12,7 @@ namespace Realms
     {
     }
 
-    public sealed class Realm
+    public sealed class Realm : IDisposable
     {
         static readonly JsonSerializerSettings settings = new JsonSerializerSettings { TypeNameHandling = TypeNameHandling.Auto };
         readonly List<RealmObject> objects;
@@ -40,5 +40,10 @@ namespace Realms
         }
 
         public void Remove(RealmObject item) => objects.Remove(item);
+
+        // The stand-in holds no native handle: it reads the file when opened and writes it on each Write.
+        public void Dispose()
+        {
+        }
     }
 }

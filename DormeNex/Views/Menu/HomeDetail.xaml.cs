@@ -41,12 +41,12 @@ namespace DormeNex.Views.Menu
 
             //FAVORİ
 
-            HttpClient c = new HttpClient();
+            using HttpClient c = new HttpClient();
             c.Timeout = TimeSpan.FromSeconds(5);
             try
             {
 
-                var r = c.GetAsync(Session.GetApiUrl() + "Product/Special?a=" + UrunListeleri.Favori().ToString()).GetAwaiter().GetResult();
+                using var r = c.GetAsync(Session.GetApiUrl() + "Product/Special?a=" + UrunListeleri.Favori().ToString()).GetAwaiter().GetResult();
 
                 if (r.StatusCode == HttpStatusCode.OK)
                 {
@@ -71,11 +71,11 @@ namespace DormeNex.Views.Menu
             }
             //ÖNE ÇIKANLAR
 
-            HttpClient c1 = new HttpClient();
+            using HttpClient c1 = new HttpClient();
             c1.Timeout = TimeSpan.FromSeconds(5);
             try
             {
-                var r = c1.GetAsync(Session.GetApiUrl() + "Product/Special?a=" + UrunListeleri.OneCikan().ToString()).GetAwaiter().GetResult();
+                using var r = c1.GetAsync(Session.GetApiUrl() + "Product/Special?a=" + UrunListeleri.OneCikan().ToString()).GetAwaiter().GetResult();
 
                 if (r.StatusCode == HttpStatusCode.OK)
                 {

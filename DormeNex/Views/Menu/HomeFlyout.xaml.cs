@@ -81,11 +81,11 @@ namespace DormeNex.Views.Menu
 
         void Categories()
         {
-            HttpClient client = new HttpClient();
+            using HttpClient client = new HttpClient();
             client.Timeout = new TimeSpan(0, 0, 5);
             try
             {
-                HttpResponseMessage response = client.GetAsync(Session.GetApiUrl() + "Tools/Categories").GetAwaiter().GetResult();
+                using HttpResponseMessage response = client.GetAsync(Session.GetApiUrl() + "Tools/Categories").GetAwaiter().GetResult();
 
                 if (response.StatusCode == HttpStatusCode.OK)
                 {

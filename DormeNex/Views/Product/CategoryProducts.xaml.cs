@@ -26,11 +26,11 @@ namespace DormeNex.Views.Product
         }
         private void GetProducts(int id)
         {
-            var client = new System.Net.Http.HttpClient();
+            using var client = new System.Net.Http.HttpClient();
             client.Timeout = new TimeSpan(0, 0, 5);
             try
             {
-                System.Net.Http.HttpResponseMessage response = client.GetAsync(Session.GetApiUrl() + "Product/Category?a=" + id.ToString()).GetAwaiter().GetResult();
+                using System.Net.Http.HttpResponseMessage response = client.GetAsync(Session.GetApiUrl() + "Product/Category?a=" + id.ToString()).GetAwaiter().GetResult();
                 if (response.StatusCode == System.Net.HttpStatusCode.OK)
                 {
                     var result = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();

@@ -28,11 +28,11 @@ namespace DormeNex.Views.Product
         }
         void GetProducts(int id)
         {
-            HttpClient hc = new HttpClient();
+            using HttpClient hc = new HttpClient();
             hc.Timeout = TimeSpan.FromSeconds(5);
             try
             {
-                HttpResponseMessage hrm = hc.GetAsync(Session.GetApiUrl()+ "Product/FourCategory?a="+id).GetAwaiter().GetResult();
+                using HttpResponseMessage hrm = hc.GetAsync(Session.GetApiUrl()+ "Product/FourCategory?a="+id).GetAwaiter().GetResult();
                 if(hrm.StatusCode == System.Net.HttpStatusCode.OK)
                 {
                     FourCategoryProduct json = JsonConvert.DeserializeObject<FourCategoryProduct>(hrm.Content.ReadAsStringAsync().GetAwaiter().GetResult());

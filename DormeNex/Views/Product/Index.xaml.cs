@@ -25,11 +25,11 @@ namespace DormeNex.Views.Product
         }
         void GetProduct(int id)
         {
-            HttpClient hc = new HttpClient();
+            using HttpClient hc = new HttpClient();
             hc.Timeout = new TimeSpan(0, 0, 5);
             try
             {
-                HttpResponseMessage hrm = hc.GetAsync(Session.GetApiUrl() + "Product/Product?a=" + id).GetAwaiter().GetResult();
+                using HttpResponseMessage hrm = hc.GetAsync(Session.GetApiUrl() + "Product/Product?a=" + id).GetAwaiter().GetResult();
                 if (hrm.StatusCode == System.Net.HttpStatusCode.OK)
                 {
                     var response = hrm.Content.ReadAsStringAsync().GetAwaiter().GetResult();

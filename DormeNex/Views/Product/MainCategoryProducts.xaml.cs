@@ -35,17 +35,17 @@ namespace DormeNex.Views.Product
 
         private void GetProducts(int id)
         {
-            HttpClient client = new HttpClient();
+            using HttpClient client = new HttpClient();
             client.Timeout = new TimeSpan(0, 0, 5);
 
             try
             {
-                HttpResponseMessage response = client.GetAsync(Session.GetApiUrl() + "Product/MainCategory?a=" + id).Result;
+                using HttpResponseMessage response = client.GetAsync(Session.GetApiUrl() + "Product/MainCategory?a=" + id).Result;
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
                     Stream dataStream = response.Content.ReadAsStreamAsync().Result;
 
-                    StreamReader reader = new StreamReader(dataStream, Encoding.UTF8);
+                    using StreamReader reader = new StreamReader(dataStream, Encoding.UTF8);
                     string content = reader.ReadToEnd();
                     MainCategoryProduct rootValues = JsonConvert.DeserializeObject<MainCategoryProduct>(content);
                     rootValues.Products.Select(x => { x.Gorsel = Session.GetSiteUrl() + x.Gorsel; return x; }).ToList();

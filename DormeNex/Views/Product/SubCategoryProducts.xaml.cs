@@ -29,12 +29,12 @@ namespace DormeNex.Views.Product
         void GetProducts(int id)
         {
 
-            HttpClient client = new HttpClient();
+            using HttpClient client = new HttpClient();
             client.Timeout = new TimeSpan(0, 0, 5);
             try
             {
                 string url = Session.GetApiUrl()+"Product/SubCategory?a=" + id ;
-                HttpResponseMessage response = client.GetAsync(url).GetAwaiter().GetResult();
+                using HttpResponseMessage response = client.GetAsync(url).GetAwaiter().GetResult();
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
                     string content = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();

@@ -26,11 +26,11 @@ namespace DormeNex.Views.Warranty
         }
         private async void Regions()
         {
-            HttpClient httpClient = new HttpClient();
+            using HttpClient httpClient = new HttpClient();
             httpClient.Timeout = new TimeSpan(0, 0, 5);
             try
             {
-                HttpResponseMessage httpResponse = await httpClient.GetAsync(Session.GetApiUrl() + "Tools/Regions");
+                using HttpResponseMessage httpResponse = await httpClient.GetAsync(Session.GetApiUrl() + "Tools/Regions");
                 if (httpResponse.StatusCode == HttpStatusCode.OK)
                 {
                     regions = JsonConvert.DeserializeObject<DormeNex.Model.Regions>(await httpResponse.Content.ReadAsStringAsync());
@@ -221,11 +221,11 @@ namespace DormeNex.Views.Warranty
             warrantyModel.IlceId = ilce;
             warrantyModel.KullanimAlani = kullanimAlani;
             warrantyModel.Plaka = plaka;
-            HttpClient httpClient = new HttpClient();
+            using HttpClient httpClient = new HttpClient();
             httpClient.Timeout = new TimeSpan(0, 0, 5);
             try
             {
-                var httpResponse = await httpClient.GetAsync(Session.GetApiUrl() + "Warranty/Save?a=" + Uri.EscapeDataString(JsonConvert.SerializeObject(warrantyModel)));
+                using var httpResponse = await httpClient.GetAsync(Session.GetApiUrl() + "Warranty/Save?a=" + Uri.EscapeDataString(JsonConvert.SerializeObject(warrantyModel)));
                 if (httpResponse.StatusCode == HttpStatusCode.OK)
                 {
                     DefaultReturn response = JsonConvert.DeserializeObject<DefaultReturn>(await httpResponse.Content.ReadAsStringAsync());

@@ -180,11 +180,11 @@ namespace DormeNex.Views.Warranty
             wrModel.KullanimAlani = kullanim_alani;
             wrModel.Plaka = plaka;
 
-            var httpClient = new HttpClient();
+            using var httpClient = new HttpClient();
             httpClient.Timeout = new TimeSpan(0, 0, 5);
             try
             {
-                var response = await httpClient.GetAsync(Session.GetApiUrl() + "Warranty/SaveCorporate?a=" + Uri.EscapeDataString(Newtonsoft.Json.JsonConvert.SerializeObject(wrModel)));
+                using var response = await httpClient.GetAsync(Session.GetApiUrl() + "Warranty/SaveCorporate?a=" + Uri.EscapeDataString(Newtonsoft.Json.JsonConvert.SerializeObject(wrModel)));
                 if (response.StatusCode == System.Net.HttpStatusCode.OK)
                 {
                     DefaultReturn rt = JsonConvert.DeserializeObject<DefaultReturn>(await response.Content.ReadAsStringAsync());

@@ -43,7 +43,7 @@ namespace DormeNex.Views.Warranty
                 var Soyadı = new Label { FontSize = 16 };
                 Grid.SetRow(Soyadı, 0);
                 Grid.SetColumn(Soyadı, 0);
-                Soyadı.SetBinding(Label.TextProperty, "Adi");
+                Soyadı.SetBinding(Label.TextProperty, "Soyadi");
                 root.Children.Add(Soyadı);
 
                 var boxview1 = new BoxView();
@@ -70,7 +70,7 @@ namespace DormeNex.Views.Warranty
                 var TCKimlikNo = new Label { FontSize = 16 };
                 Grid.SetRow(TCKimlikNo, 0);
                 Grid.SetColumn(TCKimlikNo, 0);
-                TCKimlikNo.SetBinding(Label.TextProperty, "Adi");
+                TCKimlikNo.SetBinding(Label.TextProperty, "TCKimlikNo");
                 root.Children.Add(TCKimlikNo);
 
                 var boxview1 = new BoxView();

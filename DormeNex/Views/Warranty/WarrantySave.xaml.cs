@@ -32,11 +32,11 @@ namespace DormeNex.Views.Warranty
         private async void Regions()
         {
 
-            HttpClient _httpClient = new HttpClient();
+            using HttpClient _httpClient = new HttpClient();
             _httpClient.Timeout = new TimeSpan(0, 0, 5);
             try
             {
-                HttpResponseMessage _get_client_response = await _httpClient.GetAsync(Session.GetApiUrl()  + "Tools/Regions");
+                using HttpResponseMessage _get_client_response = await _httpClient.GetAsync(Session.GetApiUrl()  + "Tools/Regions");
                 if (_get_client_response.StatusCode == HttpStatusCode.OK)
                 {
                     string data = await _get_client_response.Content.ReadAsStringAsync();
@@ -331,11 +331,11 @@ namespace DormeNex.Views.Warranty
             warrantyClient.KullanimAlani = KullanimAlani;
             warrantyClient.Plaka = Plaka;
 
-            HttpClient _httpClient = new HttpClient();
+            using HttpClient _httpClient = new HttpClient();
             _httpClient.Timeout = new TimeSpan(0, 0, 5);
             try
             {
-                HttpResponseMessage _get_client_response = await _httpClient.GetAsync(Session.GetApiUrl() +  "Warranty/SaveClient?a=" + Uri.EscapeDataString(JsonConvert.SerializeObject(warrantyClient)));
+                using HttpResponseMessage _get_client_response = await _httpClient.GetAsync(Session.GetApiUrl() +  "Warranty/SaveClient?a=" + Uri.EscapeDataString(JsonConvert.SerializeObject(warrantyClient)));
                 if (_get_client_response.StatusCode == HttpStatusCode.OK)
                 {
                     string data = await _get_client_response.Content.ReadAsStringAsync();
